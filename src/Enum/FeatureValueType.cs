@@ -1,0 +1,9 @@
+namespace IXVEVO.Displays.Enum
+{
+    /// <summary>
+    /// Which kind of record FeatureValue.TypeId refers to.
+    /// </summary>
+    public enum FeatureValueType
+    {
+    }
+}

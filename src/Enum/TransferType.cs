@@ -1,0 +1,10 @@
+namespace IXVEVO.Displays.Enum
+{
+    /// <summary>
+    /// What a transfer delivers.
+    /// </summary>
+    public enum TransferType
+    {
+        Monitor
+    }
+}
