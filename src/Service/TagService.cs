@@ -102,8 +102,6 @@ namespace IXVEVO.Displays.DbLayer.Service
                 context.Tags.Add(tag);
             }
 
-            // The id is copied from the DTO even for an existing tag, so the DTO decides the key.
-            tag.TagId = tagDto.TagId;
             tag.TagName = tagDto.TagName;
             tag.TagUniqueName = tagDto.TagUniqueName;
             context.SaveChanges();
