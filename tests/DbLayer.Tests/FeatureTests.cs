@@ -1,0 +1,126 @@
+using System.Collections.Generic;
+using System.Linq;
+using IXVEVO.Displays.CommandEngine.DTO;
+using IXVEVO.Displays.DbLayer.ModelClasses;
+using IXVEVO.Displays.DbLayer.Service;
+using IXVEVO.Displays.Enum;
+using Xunit;
+using static IXVEVO.Displays.DbLayer.Tests.TestDatabase;
+
+namespace IXVEVO.Displays.DbLayer.Tests
+{
+    public class FeatureTests
+    {
+        private static readonly FeatureValueType HostPcValue = (FeatureValueType)1;
+
+        [Fact]
+        public void FeatureValueSaveUpsertsAndCreatesTheFeature()
+        {
+            var featureEnum = Next();
+            var typeId = Next();
+            var dto = new FeatureValueDto
+            {
+                Type = HostPcValue,
+                TypeId = typeId,
+                Value = 5,
+                Feature = new FeatureDto { FeatureEnum = featureEnum, FeatureName = "Contrast" }
+            };
+            using (var context = NewContext())
+            {
+                var service = new FeatureValueService(context);
+                Assert.True(service.Save(dto));
+                dto.Value = 6;
+                Assert.True(service.Save(dto));
+            }
+            using (var context = NewContext())
+            {
+                var service = new FeatureValueService(context);
+                var feature = new FeatureService(context).GetByFeatureEnum(featureEnum);
+                Assert.Equal("Contrast", feature.FeatureName);
+                var value = Assert.Single(service.GetFeatureValues(HostPcValue, typeId));
+                Assert.Equal(6, value.Value);
+                Assert.Equal(feature.FeatureId, value.FeatureId);
+
+                dto.FeatureValueId = value.FeatureValueId;
+                dto.TypeId = Next();
+                Assert.True(service.Save(dto));
+                Assert.Empty(service.GetFeatureValues(HostPcValue, typeId));
+                Assert.Single(service.GetFeatureValues(HostPcValue, dto.TypeId, featureEnum));
+                Assert.Empty(service.GetFeatureValues(HostPcValue, dto.TypeId, Next()));
+                Assert.Null(new FeatureService(context).GetByFeatureEnum(Next()));
+            }
+        }
+
+        [Fact]
+        public void FeatureValueUpdateAndDelete()
+        {
+            var typeId = Next();
+            long featureId;
+            using (var context = NewContext())
+            {
+                var service = new FeatureValueService(context);
+                foreach (var featureEnum in new[] { Next(), Next() })
+                {
+                    service.Save(new FeatureValueDto { Type = HostPcValue, TypeId = typeId, Feature = new FeatureDto { FeatureEnum = featureEnum } });
+                }
+                featureId = service.GetFeatureValues(HostPcValue, typeId).First().FeatureId.Value;
+                Assert.True(service.UpdateFeatureValue(HostPcValue, typeId, featureId, 42));
+                Assert.True(service.UpdateFeatureValue(HostPcValue, typeId, featureId, "text"));
+                Assert.False(service.UpdateFeatureValue(HostPcValue, Next(), featureId, 1));
+                Assert.False(service.UpdateFeatureValue(HostPcValue, Next(), featureId, "text"));
+            }
+            using (var context = NewContext())
+            {
+                var service = new FeatureValueService(context);
+                var values = service.GetFeatureValues(HostPcValue, typeId);
+                var updated = values.Single(v => v.FeatureId == featureId);
+                Assert.Equal((42, "text"), (updated.Value, updated.StringValue));
+
+                Assert.True(service.Delete(updated.FeatureValueId));
+                Assert.Null(service.GetById(updated.FeatureValueId));
+                Assert.Single(service.GetFeatureValues(HostPcValue, typeId));
+                Assert.True(service.DeleteByType(HostPcValue, typeId));
+                Assert.Empty(service.GetFeatureValues(HostPcValue, typeId));
+            }
+        }
+
+        [Fact]
+        public void MonitorFeatureDeleteRemovesItsSubFeatures()
+        {
+            var featureEnum = Next();
+            var dto = Monitor(Unique("SN"), Unique("PC"));
+            dto.MonitorFeatures = new List<MonitorFeatureDto> { new MonitorFeatureDto { Feature = new FeatureDto { FeatureEnum = featureEnum } } };
+            dto.SubFeatures = new[] { 1, 2 }.Select(e => new SubFeatureDto
+            {
+                SubFeatureEnum = e,
+                MonitorFeature = new MonitorFeatureDto { Feature = new FeatureDto { FeatureEnum = featureEnum } }
+            }).ToList();
+            long monitorFeatureId;
+            using (var context = NewContext())
+            {
+                new MonitorService(context).Save(dto, out var monitor);
+                var service = new MonitorFeatureService(context);
+                var feature = new FeatureService(context).GetByFeatureEnum(featureEnum);
+                var monitorFeature = service.GetByMonitorAndFeature(monitor.MonitorId, feature.FeatureId);
+                Assert.Equal(monitor.MonitorFeatures.Single().MonitorFeatureId, monitorFeature.MonitorFeatureId);
+                Assert.Null(service.GetByMonitorAndFeature(monitor.MonitorId, -1));
+                monitorFeatureId = monitorFeature.MonitorFeatureId;
+
+                var subFeatureService = new SubFeatureService(context);
+                var subFeature = monitorFeature.SubFeatures.First();
+                Assert.True(subFeatureService.Delete(new SubFeature { SubFeatureId = subFeature.SubFeatureId }));
+                Assert.Null(subFeatureService.GetById(subFeature.SubFeatureId));
+                Assert.False(subFeatureService.Delete(new SubFeature()));
+            }
+            using (var context = NewContext())
+            {
+                var service = new MonitorFeatureService(context);
+                Assert.False(service.Delete(new MonitorFeature()));
+                Assert.True(service.Delete(new MonitorFeature { MonitorFeatureId = monitorFeatureId }));
+                Assert.Null(service.GetById(monitorFeatureId));
+                var id = (long?)monitorFeatureId;
+                Assert.False(context.SubFeatures.Any(s => s.MonitorFeatureId == id));
+            }
+        }
+    }
+}
