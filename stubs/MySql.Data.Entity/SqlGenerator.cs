@@ -348,6 +348,8 @@ namespace MySql.Data.Entity
                            " ELSE " + Scalar(caseExpression.Else) + " END)";
                 case DbFunctionExpression function:
                     return Function(function);
+                case DbCastExpression cast:
+                    return "CAST(" + Scalar(cast.Argument) + " AS " + CastType(cast.ResultType) + ")";
                 default:
                     throw new NotSupportedException("Expression " + expression.ExpressionKind);
             }
@@ -372,6 +374,18 @@ namespace MySql.Data.Entity
             }
         }
 
+        private static string CastType(TypeUsage type)
+        {
+            switch (((PrimitiveType)type.EdmType).PrimitiveTypeKind)
+            {
+                case PrimitiveTypeKind.Int32:
+                case PrimitiveTypeKind.Int64:
+                    return "SIGNED";
+                default:
+                    throw new NotSupportedException("Cast to " + type.EdmType.Name);
+            }
+        }
+
         /// <summary>
         /// The canonical functions that the data layer's queries use.
         /// </summary>
@@ -384,8 +398,8 @@ namespace MySql.Data.Entity
                     return "LOWER(" + arguments[0] + ")";
                 case "Edm.Trim":
                     return "TRIM(" + arguments[0] + ")";
-                case "Edm.Contains":
-                    return "(LOCATE(" + arguments[1] + ", " + arguments[0] + ") > 0)";
+                case "Edm.IndexOf":
+                    return "LOCATE(" + arguments[0] + ", " + arguments[1] + ")";
                 default:
                     throw new NotSupportedException("Function " + function.Function.FullName);
             }
