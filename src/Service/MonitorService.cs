@@ -395,9 +395,10 @@ namespace IXVEVO.Displays.DbLayer.Service
             // runs after FillModel in FillMonitor.
             if (monitorDto.Firmware != null && monitor.Model != null)
             {
-                List<Firmware> foundFirmwares;
+                List<Firmware> foundFirmwares = new List<Firmware>();
                 // An existing firmware is reused only when it has the same Version under a stored
-                // model. Otherwise a new Firmware row is created.
+                // model. Otherwise a new Firmware row is created, also for a stored monitor, whose
+                // current firmware may be shared with other monitors.
                 if(monitor.Model.ModelId > 0 && monitor.Model.Firmwares != null)
                 {
                     foundFirmwares = monitor.Model.Firmwares.Where(x => x.Version == monitorDto.Firmware.Version).ToList();
@@ -406,7 +407,7 @@ namespace IXVEVO.Displays.DbLayer.Service
                         monitor.Firmware = foundFirmwares.First();
                     }
                 }
-                if (monitor.Firmware == null)
+                if (!foundFirmwares.Any())
                 {
                     monitor.Firmware = new Firmware();
                 }

@@ -78,19 +78,20 @@ namespace IXVEVO.Displays.DbLayer.Tests
             changed.PartNumber = "changed";
             var second = Save(changed);
             var other = Save(Monitor(Unique("SN"), machineName, modelName));
-            var newFirmware = Monitor(Unique("SN"), machineName, modelName);
-            newFirmware.Firmware.Version = "2.0";
-            var fourth = Save(newFirmware);
+            changed.Firmware.Version = "2.0";
+            var third = Save(changed);
 
             Assert.Equal(first.MonitorId, second.MonitorId);
             Assert.Equal(first.HostPcId, other.HostPcId);
             Assert.Equal(first.LocationId, other.LocationId);
             Assert.Equal(first.ModelId, other.ModelId);
             Assert.Equal(first.FirmwareId, other.FirmwareId);
-            Assert.NotEqual(first.FirmwareId, fourth.FirmwareId);
+            Assert.NotEqual(first.FirmwareId, third.FirmwareId);
             using (var context = NewContext())
             {
-                Assert.Equal("changed", Assert.Single(context.Monitors.Where(m => m.SerialNumber == serialNumber)).PartNumber);
+                var monitor = Assert.Single(context.Monitors.Where(m => m.SerialNumber == serialNumber));
+                Assert.Equal(("changed", "2.0"), (monitor.PartNumber, monitor.Firmware.Version));
+                Assert.Equal("1.0", new MonitorService(context).GetById(other.MonitorId).Firmware.Version);
                 Assert.Single(context.HostPcs.Where(h => h.MachineName == machineName));
                 Assert.Equal(2, context.Firmwares.Count(f => f.Model.ModelName == modelName));
             }
