@@ -319,8 +319,9 @@ namespace IXVEVO.Displays.DbLayer.Service
                 ILocationService locationService = new LocationService(context);
                 // Locations are matched by LocationName. A matched location has its description
                 // overwritten by the DTO's description.
-                monitor.Location = locationService.GetByLocationName(monitorDto.Location.LocationName);
-                if (monitor.Location == null)
+                var foundLocation = locationService.GetByLocationName(monitorDto.Location.LocationName);
+                monitor.Location = foundLocation;
+                if (foundLocation == null)
                 {
                     monitor.Location = new Location();
                 }
@@ -358,8 +359,9 @@ namespace IXVEVO.Displays.DbLayer.Service
                 IModelService modelService = new ModelService(context);
                 // Models are matched by ModelName. If there is no match, a new Model row is
                 // inserted together with the monitor.
-                monitor.Model = modelService.GetByModelName(monitorDto.Model.ModelName);
-                if (monitor.Model == null)
+                var foundModel = modelService.GetByModelName(monitorDto.Model.ModelName);
+                monitor.Model = foundModel;
+                if (foundModel == null)
                 {
                     monitor.Model = new Model();
                 }

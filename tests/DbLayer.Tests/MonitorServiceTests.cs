@@ -67,7 +67,7 @@ namespace IXVEVO.Displays.DbLayer.Tests
         }
 
         [Fact]
-        public void SavingTheSameSerialUpdatesTheRowAndReusesRelatedRows()
+        public void SavingTheSameSerialUpdatesTheRowAndLeavesSharedRowsAlone()
         {
             var serialNumber = Unique("SN");
             var machineName = Unique("PC");
@@ -79,7 +79,11 @@ namespace IXVEVO.Displays.DbLayer.Tests
             var second = Save(changed);
             var other = Save(Monitor(Unique("SN"), machineName, modelName));
             changed.Firmware.Version = "2.0";
+            changed.Location.LocationName = Unique("Location");
             var third = Save(changed);
+            var newModelName = Unique("Model");
+            changed.Model.ModelName = newModelName;
+            Save(changed);
 
             Assert.Equal(first.MonitorId, second.MonitorId);
             Assert.Equal(first.HostPcId, other.HostPcId);
@@ -90,8 +94,13 @@ namespace IXVEVO.Displays.DbLayer.Tests
             using (var context = NewContext())
             {
                 var monitor = Assert.Single(context.Monitors.Where(m => m.SerialNumber == serialNumber));
-                Assert.Equal(("changed", "2.0"), (monitor.PartNumber, monitor.Firmware.Version));
-                Assert.Equal("1.0", new MonitorService(context).GetById(other.MonitorId).Firmware.Version);
+                Assert.Equal(("changed", changed.Location.LocationName, newModelName, "2.0", newModelName),
+                             (monitor.PartNumber, monitor.Location.LocationName, monitor.Model.ModelName,
+                              monitor.Firmware.Version, monitor.Firmware.Model.ModelName));
+                // The rows that the other monitor shares are left as they were.
+                var otherMonitor = new MonitorService(context).GetById(other.MonitorId);
+                Assert.Equal(("Location " + modelName, modelName, "1.0"),
+                             (otherMonitor.Location.LocationName, otherMonitor.Model.ModelName, otherMonitor.Firmware.Version));
                 Assert.Single(context.HostPcs.Where(h => h.MachineName == machineName));
                 Assert.Equal(2, context.Firmwares.Count(f => f.Model.ModelName == modelName));
             }
