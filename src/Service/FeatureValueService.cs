@@ -83,16 +83,18 @@ namespace IXVEVO.Displays.DbLayer.Service
                 // saves the FeatureValue.
                 IFeatureService featureService = new FeatureService(this.context);
 
+                Feature foundFeature = null;
                 if (featureValueDto.Feature != null)
                 {
                     // Always re-resolves the feature by enum, replacing any Feature already on a
                     // row found by id.
-                    featureValue.Feature = featureService.GetByFeatureEnum(featureValueDto.Feature.FeatureEnum);
+                    foundFeature = featureService.GetByFeatureEnum(featureValueDto.Feature.FeatureEnum);
+                    featureValue.Feature = foundFeature;
                 }
 
                 // No Feature row exists for this enum yet, so a new one is built from the dto and
                 // inserted together with the value.
-                if (featureValue.Feature == null && featureValueDto.Feature != null)
+                if (foundFeature == null && featureValueDto.Feature != null)
                 {
                     featureValue.Feature = new Feature()
                     {

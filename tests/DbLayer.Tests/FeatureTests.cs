@@ -40,13 +40,21 @@ namespace IXVEVO.Displays.DbLayer.Tests
                 var value = Assert.Single(service.GetFeatureValues(HostPcValue, typeId));
                 Assert.Equal(6, value.Value);
                 Assert.Equal(feature.FeatureId, value.FeatureId);
-
                 dto.FeatureValueId = value.FeatureValueId;
-                dto.TypeId = Next();
-                Assert.True(service.Save(dto));
+            }
+            // By id, the value moves to another owner and to a feature that is not stored yet.
+            dto.TypeId = Next();
+            dto.Feature = new FeatureDto { FeatureEnum = Next(), FeatureName = "Sharpness" };
+            using (var context = NewContext())
+            {
+                Assert.True(new FeatureValueService(context).Save(dto));
+            }
+            using (var context = NewContext())
+            {
+                var service = new FeatureValueService(context);
                 Assert.Empty(service.GetFeatureValues(HostPcValue, typeId));
-                Assert.Single(service.GetFeatureValues(HostPcValue, dto.TypeId, featureEnum));
-                Assert.Empty(service.GetFeatureValues(HostPcValue, dto.TypeId, Next()));
+                Assert.Single(service.GetFeatureValues(HostPcValue, dto.TypeId, dto.Feature.FeatureEnum));
+                Assert.Equal("Contrast", new FeatureService(context).GetByFeatureEnum(featureEnum).FeatureName);
                 Assert.Null(new FeatureService(context).GetByFeatureEnum(Next()));
             }
         }
