@@ -39,14 +39,6 @@ namespace MySql.Data.Entity
             return new MySqlProviderManifest();
         }
 
-        /// <summary>
-        /// Enum values go to the server as their underlying numbers.
-        /// </summary>
-        protected override void SetDbParameterValue(DbParameter parameter, TypeUsage parameterType, object value)
-        {
-            parameter.Value = value is Enum ? Convert.ChangeType(value, Enum.GetUnderlyingType(value.GetType())) : value;
-        }
-
         protected override bool DbDatabaseExists(DbConnection connection, int? commandTimeout,
                                                  StoreItemCollection storeItemCollection)
         {

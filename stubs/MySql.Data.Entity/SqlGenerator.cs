@@ -139,13 +139,6 @@ namespace MySql.Data.Entity
                     return Select(Row(join.Left, join.Right),
                                   " FROM " + left + kind + right + " ON " + Scalar(join.JoinCondition));
                 }
-                case DbCrossJoinExpression crossJoin:
-                {
-                    var from = string.Join(" CROSS JOIN ", crossJoin.Inputs.Select(Bind));
-                    return Select(Row(crossJoin.Inputs.ToArray()), " FROM " + from);
-                }
-                case DbSortExpression sort:
-                    return Sort(sort, string.Empty);
                 case DbLimitExpression limit when limit.Argument is DbSortExpression sort:
                     return Sort(sort, " LIMIT " + Scalar(limit.Limit));
                 case DbLimitExpression limit:
@@ -191,26 +184,25 @@ namespace MySql.Data.Entity
             return Select(scope[sort.Input.VariableName], " FROM " + from + " ORDER BY " + string.Join(", ", keys) + limit);
         }
 
+        /// <summary>
+        /// A group without keys, as EF writes Count().
+        /// </summary>
         private Relation GroupBy(DbGroupByExpression groupBy)
         {
             var from = Bind(groupBy.Input.VariableName, groupBy.Input.Expression);
             scope[groupBy.Input.GroupVariableName] = scope[groupBy.Input.VariableName];
             var row = (RowType)((CollectionType)groupBy.ResultType.EdmType).TypeUsage.EdmType;
-            var keys = groupBy.Keys.Select(Scalar).ToList();
-            var columns = keys.Select((k, i) => (row.Properties[i].Name, k)).ToList();
-            for (var i = 0; i < groupBy.Aggregates.Count; i++)
+            var columns = new List<(string Path, string Sql)>();
+            foreach (var (aggregate, i) in groupBy.Aggregates.Select((a, i) => (a as DbFunctionAggregate, i)))
             {
-                var aggregate = groupBy.Aggregates[i] as DbFunctionAggregate;
                 var name = aggregate?.Function.Name;
-                if (name != "Count" && name != "BigCount")
+                if (groupBy.Keys.Count > 0 || name != "Count" || aggregate.Distinct)
                 {
-                    throw new NotSupportedException("Aggregate " + name);
+                    throw new NotSupportedException("Grouping with keys, or aggregate " + name);
                 }
-                columns.Add((row.Properties[keys.Count + i].Name,
-                             "COUNT(" + (aggregate.Distinct ? "DISTINCT " : string.Empty) +
-                             Scalar(aggregate.Arguments[0]) + ")"));
+                columns.Add((row.Properties[i].Name, "COUNT(" + Scalar(aggregate.Arguments[0]) + ")"));
             }
-            return Select(columns, " FROM " + from + (keys.Count > 0 ? " GROUP BY " + string.Join(", ", keys) : string.Empty));
+            return Select(columns, " FROM " + from);
         }
 
         /// <summary>
@@ -238,9 +230,10 @@ namespace MySql.Data.Entity
         /// <summary>
         /// The row of a join: each input's columns under the input's variable name.
         /// </summary>
-        private List<(string Path, string Sql)> Row(params DbExpressionBinding[] inputs)
+        private List<(string Path, string Sql)> Row(DbExpressionBinding left, DbExpressionBinding right)
         {
-            return inputs.SelectMany(input => Prefix(input.VariableName, scope[input.VariableName])).ToList();
+            return Prefix(left.VariableName, scope[left.VariableName])
+                   .Concat(Prefix(right.VariableName, scope[right.VariableName])).ToList();
         }
 
         private static IEnumerable<(string Path, string Sql)> Prefix(string name, IEnumerable<(string Path, string Sql)> shape)
@@ -335,12 +328,8 @@ namespace MySql.Data.Entity
                     return "(NOT " + Scalar(not.Argument) + ")";
                 case DbIsNullExpression isNull:
                     return "(" + Scalar(isNull.Argument) + " IS NULL)";
-                case DbInExpression inList:
-                    return "(" + Scalar(inList.Item) + " IN (" + string.Join(", ", inList.List.Select(Scalar)) + "))";
                 case DbIsEmptyExpression isEmpty:
                     return "(NOT EXISTS (" + AsSelect(Translate(isEmpty.Argument)) + "))";
-                case DbElementExpression element:
-                    return "(" + AsSelect(Translate(element.Argument)) + ")";
                 case DbCaseExpression caseExpression:
                     return "(CASE" +
                            string.Concat(caseExpression.When.Select((w, i) => " WHEN " + Scalar(w) + " THEN " +
@@ -348,8 +337,8 @@ namespace MySql.Data.Entity
                            " ELSE " + Scalar(caseExpression.Else) + " END)";
                 case DbFunctionExpression function:
                     return Function(function);
-                case DbCastExpression cast:
-                    return "CAST(" + Scalar(cast.Argument) + " AS " + CastType(cast.ResultType) + ")";
+                case DbCastExpression cast when ((PrimitiveType)cast.ResultType.EdmType).PrimitiveTypeKind == PrimitiveTypeKind.Int32:
+                    return "CAST(" + Scalar(cast.Argument) + " AS SIGNED)";
                 default:
                     throw new NotSupportedException("Expression " + expression.ExpressionKind);
             }
@@ -374,18 +363,6 @@ namespace MySql.Data.Entity
             }
         }
 
-        private static string CastType(TypeUsage type)
-        {
-            switch (((PrimitiveType)type.EdmType).PrimitiveTypeKind)
-            {
-                case PrimitiveTypeKind.Int32:
-                case PrimitiveTypeKind.Int64:
-                    return "SIGNED";
-                default:
-                    throw new NotSupportedException("Cast to " + type.EdmType.Name);
-            }
-        }
-
         /// <summary>
         /// The canonical functions that the data layer's queries use.
         /// </summary>
@@ -396,8 +373,6 @@ namespace MySql.Data.Entity
             {
                 case "Edm.ToLower":
                     return "LOWER(" + arguments[0] + ")";
-                case "Edm.Trim":
-                    return "TRIM(" + arguments[0] + ")";
                 case "Edm.IndexOf":
                     return "LOCATE(" + arguments[0] + ", " + arguments[1] + ")";
                 default:
@@ -407,10 +382,6 @@ namespace MySql.Data.Entity
 
         private string Constant(object value)
         {
-            if (value is Enum)
-            {
-                value = Convert.ChangeType(value, Enum.GetUnderlyingType(value.GetType()));
-            }
             if (parameters != null)
             {
                 var name = "@p" + parameters.Count;
