@@ -147,8 +147,9 @@ namespace IXVEVO.Displays.DbLayer.Tests
                 var others = Search(MonitorSearchKey.Manufacture, "Others");
                 Assert.Contains(offId, others);
                 Assert.DoesNotContain(onId, others);
-                Assert.Contains(offId, Search(MonitorSearchKey.DisplayStatus, ((int)DisplayStatus.Off).ToString()));
-                Assert.DoesNotContain(onId, Search(MonitorSearchKey.DisplayStatus, ((int)DisplayStatus.Off).ToString()));
+                var offMonitors = Search(MonitorSearchKey.DisplayStatus, ((int)DisplayStatus.Off).ToString());
+                Assert.Contains(offId, offMonitors);
+                Assert.DoesNotContain(onId, offMonitors);
                 var oneMonth = Search(MonitorSearchKey.BackLightHours, "OneMonth");
                 Assert.Contains(onId, oneMonth);
                 Assert.DoesNotContain(offId, oneMonth);
