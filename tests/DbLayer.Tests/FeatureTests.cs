@@ -1,4 +1,3 @@
-using System.Collections.Generic;
 using System.Linq;
 using IXVEVO.Displays.CommandEngine.DTO;
 using IXVEVO.Displays.DbLayer.ModelClasses;
@@ -96,13 +95,7 @@ namespace IXVEVO.Displays.DbLayer.Tests
         public void MonitorFeatureDeleteRemovesItsSubFeatures()
         {
             var featureEnum = Next();
-            var dto = Monitor(Unique("SN"), Unique("PC"));
-            dto.MonitorFeatures = new List<MonitorFeatureDto> { new MonitorFeatureDto { Feature = new FeatureDto { FeatureEnum = featureEnum } } };
-            dto.SubFeatures = new[] { 1, 2 }.Select(e => new SubFeatureDto
-            {
-                SubFeatureEnum = e,
-                MonitorFeature = new MonitorFeatureDto { Feature = new FeatureDto { FeatureEnum = featureEnum } }
-            }).ToList();
+            var dto = WithFeature(Monitor(Unique("SN"), Unique("PC")), featureEnum, 1, 2);
             long monitorFeatureId;
             using (var context = NewContext())
             {

@@ -19,12 +19,7 @@ namespace IXVEVO.Displays.DbLayer.Tests
             var machineName = Unique("PC");
             var modelName = Unique("Model");
             var tagName = Unique("Tag");
-            var dto = Monitor(serialNumber, machineName, modelName);
-            dto.MonitorFeatures = new List<MonitorFeatureDto> { new MonitorFeatureDto { Feature = new FeatureDto { FeatureEnum = featureEnum } } };
-            dto.SubFeatures = new List<SubFeatureDto>
-            {
-                new SubFeatureDto { SubFeatureEnum = 3, MonitorFeature = new MonitorFeatureDto { Feature = new FeatureDto { FeatureEnum = featureEnum } } }
-            };
+            var dto = WithFeature(Monitor(serialNumber, machineName, modelName), featureEnum, 3);
             using (var context = NewContext())
             {
                 new MonitorService(context).Save(dto, out var monitor);

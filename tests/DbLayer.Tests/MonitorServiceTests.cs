@@ -21,21 +21,6 @@ namespace IXVEVO.Displays.DbLayer.Tests
             }
         }
 
-        private static MonitorDto WithFeature(MonitorDto monitorDto, int featureEnum, params int[] subFeatureEnums)
-        {
-            monitorDto.MonitorFeatures = new List<MonitorFeatureDto>
-            {
-                new MonitorFeatureDto { Feature = new FeatureDto { FeatureEnum = featureEnum, FeatureName = "Brightness" } }
-            };
-            monitorDto.SubFeatures = subFeatureEnums.Select(e => new SubFeatureDto
-            {
-                SubFeatureEnum = e,
-                SubFeatureName = "Level " + e,
-                MonitorFeature = new MonitorFeatureDto { Feature = new FeatureDto { FeatureEnum = featureEnum } }
-            }).ToList();
-            return monitorDto;
-        }
-
         [Fact]
         public void SaveFillsRelatedRowsAndReadsBack()
         {

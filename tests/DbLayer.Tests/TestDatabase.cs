@@ -1,4 +1,6 @@
 using System;
+using System.Collections.Generic;
+using System.Linq;
 using System.Threading;
 using IXVEVO.Displays.CommandEngine.DTO;
 using IXVEVO.Displays.DbLayer.Service;
@@ -62,6 +64,24 @@ namespace IXVEVO.Displays.DbLayer.Tests
                 Model = new ModelDto { ModelName = modelName },
                 Firmware = new FirmwareDto { Version = "1.0" }
             };
+        }
+
+        /// <summary>
+        /// Gives the monitor one feature with the sub-features of the given enums.
+        /// </summary>
+        public static MonitorDto WithFeature(MonitorDto monitorDto, int featureEnum, params int[] subFeatureEnums)
+        {
+            monitorDto.MonitorFeatures = new List<MonitorFeatureDto>
+            {
+                new MonitorFeatureDto { Feature = new FeatureDto { FeatureEnum = featureEnum, FeatureName = "Brightness" } }
+            };
+            monitorDto.SubFeatures = subFeatureEnums.Select(e => new SubFeatureDto
+            {
+                SubFeatureEnum = e,
+                SubFeatureName = "Level " + e,
+                MonitorFeature = new MonitorFeatureDto { Feature = new FeatureDto { FeatureEnum = featureEnum } }
+            }).ToList();
+            return monitorDto;
         }
     }
 }
