@@ -43,26 +43,26 @@ namespace MySql.Data.Entity
                                                  StoreItemCollection storeItemCollection)
         {
             return Convert.ToInt64(RunOnServer(connection, commandTimeout,
-                "SELECT COUNT(*) FROM information_schema.SCHEMATA WHERE SCHEMA_NAME = @name", true)) > 0;
+                "SELECT COUNT(*) FROM information_schema.SCHEMATA WHERE SCHEMA_NAME = @name")) > 0;
         }
 
         protected override void DbCreateDatabase(DbConnection connection, int? commandTimeout,
                                                  StoreItemCollection storeItemCollection)
         {
-            RunOnServer(connection, commandTimeout, "CREATE DATABASE " + SqlGenerator.Quote(connection.Database), false);
+            RunOnServer(connection, commandTimeout, "CREATE DATABASE " + SqlGenerator.Quote(connection.Database));
         }
 
         protected override void DbDeleteDatabase(DbConnection connection, int? commandTimeout,
                                                  StoreItemCollection storeItemCollection)
         {
-            RunOnServer(connection, commandTimeout, "DROP DATABASE " + SqlGenerator.Quote(connection.Database), false);
+            RunOnServer(connection, commandTimeout, "DROP DATABASE " + SqlGenerator.Quote(connection.Database));
         }
 
         /// <summary>
         /// Runs one statement over a connection to the server alone, since the database that the
         /// connection names may not exist; @name is the name of that database.
         /// </summary>
-        private static object RunOnServer(DbConnection connection, int? commandTimeout, string sql, bool withName)
+        private static object RunOnServer(DbConnection connection, int? commandTimeout, string sql)
         {
             var builder = new MySqlConnectionStringBuilder(connection.ConnectionString) { Database = string.Empty };
             using (var serverConnection = new MySqlConnection(builder.ConnectionString))
@@ -72,10 +72,7 @@ namespace MySql.Data.Entity
                 {
                     command.CommandTimeout = commandTimeout.Value;
                 }
-                if (withName)
-                {
-                    command.Parameters.AddWithValue("@name", connection.Database);
-                }
+                command.Parameters.AddWithValue("@name", connection.Database);
                 serverConnection.Open();
                 return command.ExecuteScalar();
             }
