@@ -15,8 +15,8 @@ namespace IXVEVO.Displays.DbLayer.ModelClasses
         }
 
         /// <summary>
-        /// The model is rebuilt from the DTO as a new Model entity; a null DTO.Model still gives a
-        /// non-null Model with default fields.
+        /// The model is rebuilt from the DTO as a new Model entity; a null DTO.Model leaves Model
+        /// null.
         /// </summary>
         public Firmware(FirmwareDto firmwareDto)
         {
@@ -25,7 +25,7 @@ namespace IXVEVO.Displays.DbLayer.ModelClasses
             {
                 FirmwareId = firmwareDto.FirmwareId;
                 Version = firmwareDto.Version;
-                Model = new Model(firmwareDto.Model);
+                Model = firmwareDto.Model != null ? new Model(firmwareDto.Model) : null;
                 LastUpdate = firmwareDto.LastUpdate;
             }
         }
@@ -44,7 +44,7 @@ namespace IXVEVO.Displays.DbLayer.ModelClasses
         public virtual ICollection<Monitor> Monitors { get; set; }
 
         /// <summary>
-        /// Throws if Model was not loaded or is null, since Model is dereferenced without a check.
+        /// A null Model maps to a null DTO.Model.
         /// </summary>
         public FirmwareDto GetDtoInstance()
         {
@@ -52,7 +52,7 @@ namespace IXVEVO.Displays.DbLayer.ModelClasses
             {
                 FirmwareId = FirmwareId,
                 Version = Version,
-                Model = Model.GetDtoInstance(),
+                Model = Model?.GetDtoInstance(),
                 LastUpdate = LastUpdate,
             };
         }

@@ -17,8 +17,8 @@ namespace IXVEVO.Displays.DbLayer.ModelClasses
         }
 
         /// <summary>
-        /// Each navigation is built as a new entity from the DTO even when the DTO part is null, so
-        /// HostPc, Location, Firmware and Model are never null after this constructor.
+        /// Each navigation is built as a new entity from its DTO part; a null DTO part leaves
+        /// HostPc, Location, Firmware or Model null.
         /// </summary>
         public Monitor(MonitorDto monitorDto)
         {
@@ -53,21 +53,20 @@ namespace IXVEVO.Displays.DbLayer.ModelClasses
                 ScreenSize = monitorDto.ScreenSize;
                 // These new related entities carry the DTO ids; attaching them to a context that
                 // already tracks the same rows can conflict or insert duplicates.
-                HostPc = new HostPc(monitorDto.HostPc);
-                Location = new Location(monitorDto.Location);
-                Firmware = new Firmware(monitorDto.Firmware);
-                Model = new Model(monitorDto.Model);
+                HostPc = monitorDto.HostPc != null ? new HostPc(monitorDto.HostPc) : null;
+                Location = monitorDto.Location != null ? new Location(monitorDto.Location) : null;
+                Firmware = monitorDto.Firmware != null ? new Firmware(monitorDto.Firmware) : null;
+                Model = monitorDto.Model != null ? new Model(monitorDto.Model) : null;
                 IsValid = monitorDto.IsValid;
                 LastActiveUserName = monitorDto.LastActiveUserName;
                 IsLegacy = monitorDto.IsLegacy;
                 IsHpManufactured = monitorDto.IsHpManufactured;
-                // Each feature DTO becomes a new MonitorFeature, which in turn builds its own
-                // Monitor from the feature DTO's Monitor.
+                // Each feature DTO becomes a new MonitorFeature of this monitor.
                 if(monitorDto.MonitorFeatures != null)
                 {
                     foreach (MonitorFeatureDto monitorFeatureDto in monitorDto.MonitorFeatures)
                     {
-                        MonitorFeatures.Add(new MonitorFeature(monitorFeatureDto));
+                        MonitorFeatures.Add(new MonitorFeature(monitorFeatureDto) { Monitor = this });
                     }
                 }
             }
@@ -156,8 +155,7 @@ namespace IXVEVO.Displays.DbLayer.ModelClasses
         public virtual ICollection<MonitorTag> MonitorTags { get; set; }
 
         /// <summary>
-        /// HostPc, Location, Firmware and Model are dereferenced without null checks, so all four
-        /// must be loaded and non-null or this throws.
+        /// A null HostPc, Location, Firmware or Model maps to a null DTO part.
         /// </summary>
         public MonitorDto GetDtoInstance()
         {
@@ -186,10 +184,10 @@ namespace IXVEVO.Displays.DbLayer.ModelClasses
                 EdidVersion = EdidVersion,
                 IsDigital = IsDigital,
                 ScreenSize = ScreenSize,
-                HostPc = HostPc.GetDtoInstance(),
-                Location = Location.GetDtoInstance(),
-                Firmware = Firmware.GetDtoInstance(),
-                Model = Model.GetDtoInstance(),
+                HostPc = HostPc?.GetDtoInstance(),
+                Location = Location?.GetDtoInstance(),
+                Firmware = Firmware?.GetDtoInstance(),
+                Model = Model?.GetDtoInstance(),
                 IsValid = IsValid,
                 LastActiveUserName = LastActiveUserName,
                 IsLegacy = IsLegacy,

@@ -54,8 +54,7 @@ namespace IXVEVO.Displays.DbLayer.ModelClasses
             {
                 monitorFeatureDto.Monitor = Monitor?.GetDtoInstance();
             }
-            // Throws if Feature is null, unlike Monitor, which is null-checked.
-            monitorFeatureDto.Feature = Feature.GetDtoInstance();
+            monitorFeatureDto.Feature = Feature?.GetDtoInstance();
             return monitorFeatureDto;
         }
     }

@@ -45,6 +45,34 @@ namespace IXVEVO.Displays.DbLayer.Tests
         }
 
         [Fact]
+        public void MonitorBuiltFromADtoWithoutRelatedPartsSavesAndMapsWithoutThem()
+        {
+            var serialNumber = Unique("SN");
+            var featureEnum = Next();
+            var dto = new MonitorDto
+            {
+                SerialNumber = serialNumber,
+                MonitorFeatures = new List<MonitorFeatureDto> { new MonitorFeatureDto { Feature = new FeatureDto { FeatureEnum = featureEnum } } }
+            };
+            using (var context = NewContext())
+            {
+                var monitor = new Monitor(dto);
+                monitor.MonitorFeatures.Add(new MonitorFeature());
+                new MonitorService(context).Save(new List<Monitor> { monitor });
+            }
+            using (var context = NewContext())
+            {
+                var monitor = Assert.Single(context.Monitors.Where(m => m.SerialNumber == serialNumber));
+                Assert.Equal((null, null, null, null), (monitor.HostPcId, monitor.LocationId, monitor.FirmwareId, monitor.ModelId));
+                Assert.Equal(monitor.MonitorId, context.MonitorFeatures.Single(f => f.Feature.FeatureEnum == featureEnum).MonitorId);
+                var mapped = monitor.GetDtoInstance();
+                Assert.Equal((serialNumber, null, null), (mapped.SerialNumber, mapped.HostPc, mapped.Model));
+                Assert.Equal(2, mapped.MonitorFeatures.Count);
+                Assert.Contains(mapped.MonitorFeatures, f => f.Feature == null);
+            }
+        }
+
+        [Fact]
         public void UserMapsWithTheSaltOfItsPasswordAndItsGroups()
         {
             var userName = Unique("host");
