@@ -452,9 +452,9 @@ namespace IXVEVO.Displays.DbLayer.Service
         {
             if(monitorDto.MonitorFeatures != null)
             {
-                // Grouping reads Feature.FeatureEnum on every DTO, so a DTO with a null Feature
-                // throws here, before the null check inside the loop is reached.
-                var uniqueGroups = monitorDto.MonitorFeatures.GroupBy(uniqueFeatureDto => uniqueFeatureDto.Feature.FeatureEnum)
+                // DTOs with a null Feature fall in one group, which the null check inside the loop
+                // skips.
+                var uniqueGroups = monitorDto.MonitorFeatures.GroupBy(uniqueFeatureDto => uniqueFeatureDto.Feature?.FeatureEnum)
                                                              .Select(uniqueGroup => uniqueGroup);
                 foreach(var uniqueFeatures in uniqueGroups)
                 {
@@ -797,15 +797,15 @@ namespace IXVEVO.Displays.DbLayer.Service
                     }
                     else if (monitors.HostPc != null &&
                             ((monitors.HostPc.MachineName != null && monitors.HostPc.MachineName.ToLower().Contains(searchValueLower)) ||
-                             monitors.HostPc.HostIp.ToLower().Contains(searchValueLower)))
+                             (monitors.HostPc.HostIp != null && monitors.HostPc.HostIp.ToLower().Contains(searchValueLower))))
                     {
                         return true;
                     }
-                    else if (monitors.Location != null && monitors.Location.LocationName.ToLower().Contains(searchValueLower))
+                    else if (monitors.Location?.LocationName != null && monitors.Location.LocationName.ToLower().Contains(searchValueLower))
                     {
                         return true;
                     }
-                    else if (monitors.Model != null && monitors.Model.ModelName.ToLower().Contains(searchValueLower))
+                    else if (monitors.Model?.ModelName != null && monitors.Model.ModelName.ToLower().Contains(searchValueLower))
                     {
                         return true;
                     }

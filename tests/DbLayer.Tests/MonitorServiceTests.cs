@@ -27,7 +27,10 @@ namespace IXVEVO.Displays.DbLayer.Tests
             var serialNumber = Unique("SN");
             var machineName = Unique("PC");
             var featureEnum = Next();
-            var saved = Save(WithFeature(Monitor(serialNumber, machineName, Unique("Model")), featureEnum, 1, 2));
+            var dto = WithFeature(Monitor(serialNumber, machineName, Unique("Model")), featureEnum, 1, 2);
+            // An entry without a feature is skipped.
+            dto.MonitorFeatures.Insert(0, new MonitorFeatureDto());
+            var saved = Save(dto);
             Assert.True(saved.MonitorId > 0);
 
             using (var context = NewContext())
@@ -154,6 +157,7 @@ namespace IXVEVO.Displays.DbLayer.Tests
             on.BackLightHours = 100;
             var off = Monitor(Unique("SN"), Unique("PC"), model, maker);
             off.DisplayStatus = DisplayStatus.Off;
+            off.HostPc.HostIp = null;
             var onId = Save(on).MonitorId;
             var offId = Save(off).MonitorId;
 
