@@ -156,10 +156,9 @@ namespace IXVEVO.Displays.DbLayer.Service
             {
                 context.Users.Add(retVar);
             }
-            // Stale links are pruned only when at least one existing link was matched. If none of
-            // the passed groups matched a stored link, the user's older links all stay; an empty
-            // group list never removes anything.
-            if (activeUserAdGorps.Count > 0)
+            // Stale links of a stored user are pruned, also when none of the passed groups matched
+            // a stored link or the group list is empty.
+            if (retVar.UserId > 0)
             {
                 // Unsaved links have id 0 and are excluded so the ones just created are kept.
                 var ugillRemove = retVar.UserAdGroups.Where(x => x.UserAdGroupId > 0 && !activeUserAdGorps.Contains(x.UserAdGroupId)).ToList();

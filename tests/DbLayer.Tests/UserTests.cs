@@ -89,6 +89,11 @@ namespace IXVEVO.Displays.DbLayer.Tests
                 Assert.Equal(keptGroup.AdGroupId, Assert.Single(user.UserAdGroups).AdGroupId);
                 Assert.NotNull(links.GetByUserAndGroup(user.UserId, keptGroup.AdGroupId));
                 Assert.Null(links.GetByUserAndGroup(user.UserId, groups.GetByGroupUniqueName(dropped).AdGroupId));
+                new UserService(context).SaveHostUserByUserName(userName, new List<AdGroup>());
+            }
+            using (var context = NewContext())
+            {
+                Assert.Empty(new UserService(context).GetHostUserByUserName(userName).UserAdGroups);
             }
         }
 
