@@ -52,8 +52,8 @@ namespace IXVEVO.Displays.DbLayer.Migrations
                         RequiredPasswordChange = true
                     });
                 }
-                // The chart types are seeded only while the user table still has no rows.
-                if (context.Users.Count() == 0)
+                // The chart types are seeded only while their table still has no rows.
+                if (context.DashChartSupportedTypes.Count() == 0)
                 {
                     // These are added without a match key, so EF matches rows on their primary
                     // key.
@@ -149,6 +149,7 @@ namespace IXVEVO.Displays.DbLayer.Migrations
             }
             catch (Exception)
             {
+                throw;
             }
         }
     }

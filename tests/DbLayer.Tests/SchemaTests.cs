@@ -1,3 +1,4 @@
+using System;
 using System.Linq;
 using IXVEVO.Displays.Crypto;
 using IXVEVO.Displays.DbLayer.Service;
@@ -65,6 +66,15 @@ namespace IXVEVO.Displays.DbLayer.Tests
                 }
                 Assert.Equal(22, Count(connection, tables, builder.Database));
                 Assert.Equal(1, Count(connection, history, builder.Database));
+
+                // A seed that fails is reported to the caller.
+                new MySqlCommand("DROP TABLE DashChartSupportedType", connection).ExecuteNonQuery();
+                builder.ConnectionTimeout += 1;
+                DbLayerContext.DbConnectionString = builder.ConnectionString;
+                using (var context = new DbLayerContext())
+                {
+                    Assert.ThrowsAny<Exception>(() => context.Users.Count());
+                }
             }
         }
     }
