@@ -57,6 +57,12 @@ namespace IXVEVO.Displays.DbLayer.Service
                         var transferStatuses =
                             GetBySerialNumberAndTransferType(transferStatus.MonitorSerialNumber,
                                                              transferStatus.TransferType);
+                        // An item added earlier in this batch is not in the database yet.
+                        if (transferStatuses.Count == 0)
+                        {
+                            transferStatuses = context.TransferStatuses.Local.Where(x => x.MonitorSerialNumber == transferStatus.MonitorSerialNumber &&
+                                                                                         x.TransferType == transferStatus.TransferType).ToList();
+                        }
 
                         // An existing row for the same serial and type is updated, not duplicated.
                         // If several exist, only the first is touched.
