@@ -125,7 +125,7 @@ namespace IXVEVO.Displays.DbLayer.Service
         public List<FeatureValue> GetFeatureValues(FeatureValueType featureValueType, long typeId)
         {
             var resultList = new List<FeatureValue>();
-            var query = context.FeatureValues.Where(featureVale => featureVale.Type == featureValueType && featureVale.TypeId == typeId);
+            var query = context.FeatureValues.Where(featureValue => featureValue.Type == featureValueType && featureValue.TypeId == typeId);
             if (query.Any())
             {
                 resultList.AddRange(query);
@@ -141,7 +141,7 @@ namespace IXVEVO.Displays.DbLayer.Service
         public List<FeatureValue> GetFeatureValues(FeatureValueType featureValueType, long typeId, int featureEnum)
         {
             var resultList = new List<FeatureValue>();
-            var query = context.FeatureValues.Where(featureVale => featureVale.Type == featureValueType && featureVale.TypeId == typeId && featureVale.Feature != null && featureVale.Feature.FeatureEnum == featureEnum);
+            var query = context.FeatureValues.Where(featureValue => featureValue.Type == featureValueType && featureValue.TypeId == typeId && featureValue.Feature != null && featureValue.Feature.FeatureEnum == featureEnum);
             if (query.Any())
             {
                 resultList.AddRange(query);

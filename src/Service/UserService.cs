@@ -96,7 +96,7 @@ namespace IXVEVO.Displays.DbLayer.Service
             User retVar = null;
             IAdGroupService adGroupService = new AdGroupService(context);
             IUserAdGroupService userAdGroupService = new UserAdGroupService(context);
-            List<long> activeUserAdGorps = new List<long>();
+            List<long> activeUserAdGroupIds = new List<long>();
             var result = context.Users.Where(x => x.UserName == userName && x.IsWebUser == false);
             if (result.Any())
             {
@@ -138,7 +138,7 @@ namespace IXVEVO.Displays.DbLayer.Service
                     {
                         // Records links that still hold so that stale links can be removed after
                         // the loop.
-                        activeUserAdGorps.Add(userAdGroup.UserAdGroupId);//stored to remove later
+                        activeUserAdGroupIds.Add(userAdGroup.UserAdGroupId);//stored to remove later
                     }
                 }
                 if (userAdGroup == null)
@@ -161,10 +161,10 @@ namespace IXVEVO.Displays.DbLayer.Service
             if (retVar.UserId > 0)
             {
                 // Unsaved links have id 0 and are excluded so the ones just created are kept.
-                var ugillRemove = retVar.UserAdGroups.Where(x => x.UserAdGroupId > 0 && !activeUserAdGorps.Contains(x.UserAdGroupId)).ToList();
-                if (ugillRemove.Any())
+                var userAdGroupsToRemove = retVar.UserAdGroups.Where(x => x.UserAdGroupId > 0 && !activeUserAdGroupIds.Contains(x.UserAdGroupId)).ToList();
+                if (userAdGroupsToRemove.Any())
                 {
-                    context.UserAdGroups.RemoveRange(ugillRemove.ToList());
+                    context.UserAdGroups.RemoveRange(userAdGroupsToRemove);
                 }
             }
             context.SaveChanges();
