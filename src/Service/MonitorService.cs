@@ -112,13 +112,13 @@ namespace IXVEVO.Displays.DbLayer.Service
 
         public DashBoardStatusDto GetDashBoardStatus(string hpManufactureNames)
         {
-            var dasBoardStatus = new DashBoardStatusDto
+            var dashBoardStatus = new DashBoardStatusDto
             {
                 Manufacture = GetManufactureCount(hpManufactureNames),
                 DisplayStatus = GetDisplayStatusCount(),
                 BackLightHours = GetBackLightHoursCount()
             };
-            return dasBoardStatus;
+            return dashBoardStatus;
         }
 
         public List<Monitor> GetByCriteria(Dictionary<string, string> criteria, string hpManufactureNames)
@@ -454,8 +454,7 @@ namespace IXVEVO.Displays.DbLayer.Service
             {
                 // DTOs with a null Feature fall in one group, which the null check inside the loop
                 // skips.
-                var uniqueGroups = monitorDto.MonitorFeatures.GroupBy(uniqueFeatureDto => uniqueFeatureDto.Feature?.FeatureEnum)
-                                                             .Select(uniqueGroup => uniqueGroup);
+                var uniqueGroups = monitorDto.MonitorFeatures.GroupBy(uniqueFeatureDto => uniqueFeatureDto.Feature?.FeatureEnum);
                 foreach(var uniqueFeatures in uniqueGroups)
                 {
                     foreach(MonitorFeatureDto monitorFeatureDto in uniqueFeatures)
@@ -690,7 +689,6 @@ namespace IXVEVO.Displays.DbLayer.Service
                 // match none of the names, and these are not filtered by IsValid.
                 if (searchValue == "IXVEVO")
                 {
-                    var hpMonitors = new List<Monitor>();
                     if (selectedMonitors != null)
                     {
                         foundMonitors = (from monitor in selectedMonitors
@@ -705,10 +703,10 @@ namespace IXVEVO.Displays.DbLayer.Service
                                          select new { monitor, manufacture }).Where(x => x.monitor.IsValid == (int)IsValidValue.Valid)
                                                                                        .Select(x => x.monitor);
                     }
-                    hpMonitors = foundMonitors.ToList();
+                    var hpMonitors = foundMonitors.ToList();
                     if (hpMonitors.Any())
                     {
-                        monitors = hpMonitors.ToList();
+                        monitors = hpMonitors;
                     }
                 }
                 else
@@ -724,7 +722,7 @@ namespace IXVEVO.Displays.DbLayer.Service
                     var otherMonitors = foundMonitors.ToList();
                     if (otherMonitors.Any())
                     {
-                        monitors = otherMonitors.ToList();
+                        monitors = otherMonitors;
                     }
                 }
             }
@@ -749,7 +747,7 @@ namespace IXVEVO.Displays.DbLayer.Service
             var foundMonitorsList = foundMonitors.ToList();
             if (foundMonitorsList.Any())
             {
-                monitors = foundMonitorsList.ToList();
+                monitors = foundMonitorsList;
             }
             return monitors;
         }
@@ -775,7 +773,7 @@ namespace IXVEVO.Displays.DbLayer.Service
                 var foundResultMonitors = foundMonitors.ToList();
                 if (foundResultMonitors.Any())
                 {
-                    monitors = foundResultMonitors.ToList();
+                    monitors = foundResultMonitors;
                 }
             }
             return monitors;
@@ -790,22 +788,22 @@ namespace IXVEVO.Displays.DbLayer.Service
             IEnumerable<Monitor> foundMonitors;
             if (selectedMonitors != null)
             {
-                foundMonitors = selectedMonitors.Where(monitors => {
-                    if (monitors.SerialNumber != null && monitors.SerialNumber.ToLower().Contains(searchValueLower))
+                foundMonitors = selectedMonitors.Where(monitor => {
+                    if (monitor.SerialNumber != null && monitor.SerialNumber.ToLower().Contains(searchValueLower))
                     {
                         return true;
                     }
-                    else if (monitors.HostPc != null &&
-                            ((monitors.HostPc.MachineName != null && monitors.HostPc.MachineName.ToLower().Contains(searchValueLower)) ||
-                             (monitors.HostPc.HostIp != null && monitors.HostPc.HostIp.ToLower().Contains(searchValueLower))))
+                    else if (monitor.HostPc != null &&
+                            ((monitor.HostPc.MachineName != null && monitor.HostPc.MachineName.ToLower().Contains(searchValueLower)) ||
+                             (monitor.HostPc.HostIp != null && monitor.HostPc.HostIp.ToLower().Contains(searchValueLower))))
                     {
                         return true;
                     }
-                    else if (monitors.Location?.LocationName != null && monitors.Location.LocationName.ToLower().Contains(searchValueLower))
+                    else if (monitor.Location?.LocationName != null && monitor.Location.LocationName.ToLower().Contains(searchValueLower))
                     {
                         return true;
                     }
-                    else if (monitors.Model?.ModelName != null && monitors.Model.ModelName.ToLower().Contains(searchValueLower))
+                    else if (monitor.Model?.ModelName != null && monitor.Model.ModelName.ToLower().Contains(searchValueLower))
                     {
                         return true;
                     }
@@ -814,17 +812,17 @@ namespace IXVEVO.Displays.DbLayer.Service
             }
             else
             {
-                foundMonitors = context.Monitors.Where(monitors => (monitors.SerialNumber != null && monitors.SerialNumber.ToLower().Contains(searchValueLower)) ||
-                                                                   (monitors.HostPc != null &&
-                                                                   ((monitors.HostPc.MachineName != null && monitors.HostPc.MachineName.ToLower().Contains(searchValueLower)) ||
-                                                                   monitors.HostPc.HostIp.ToLower().Contains(searchValueLower))) ||
-                                                                   (monitors.Location != null && monitors.Location.LocationName.ToLower().Contains(searchValueLower)) ||
-                                                                   (monitors.Model != null && monitors.Model.ModelName.ToLower().Contains(searchValueLower)));
+                foundMonitors = context.Monitors.Where(monitor => (monitor.SerialNumber != null && monitor.SerialNumber.ToLower().Contains(searchValueLower)) ||
+                                                                   (monitor.HostPc != null &&
+                                                                   ((monitor.HostPc.MachineName != null && monitor.HostPc.MachineName.ToLower().Contains(searchValueLower)) ||
+                                                                   monitor.HostPc.HostIp.ToLower().Contains(searchValueLower))) ||
+                                                                   (monitor.Location != null && monitor.Location.LocationName.ToLower().Contains(searchValueLower)) ||
+                                                                   (monitor.Model != null && monitor.Model.ModelName.ToLower().Contains(searchValueLower)));
             }
             var resultMonitors = foundMonitors.ToList();
             if (resultMonitors.Any())
             {
-                monitorList = resultMonitors.ToList();
+                monitorList = resultMonitors;
             }
             return monitorList;
         }
@@ -835,16 +833,16 @@ namespace IXVEVO.Displays.DbLayer.Service
             IEnumerable<Monitor> foundMonitors;
             if (selectedMonitors != null)
             {
-                foundMonitors = selectedMonitors.Where(monitors => monitors.MonitorId >= startValue && monitors.MonitorId <= endValue);
+                foundMonitors = selectedMonitors.Where(monitor => monitor.MonitorId >= startValue && monitor.MonitorId <= endValue);
             }
             else
             {
-                foundMonitors = context.Monitors.Where(monitors => monitors.MonitorId >= startValue && monitors.MonitorId <= endValue);
+                foundMonitors = context.Monitors.Where(monitor => monitor.MonitorId >= startValue && monitor.MonitorId <= endValue);
             }
             var resultMonitors = foundMonitors.ToList();
             if (resultMonitors.Any())
             {
-                monitorList = resultMonitors.ToList();
+                monitorList = resultMonitors;
             }
             return monitorList;
         }
