@@ -103,8 +103,8 @@ namespace IXVEVO.Displays.DbLayer.Service
                                    .TransferStatuses.Where(transferStatus =>
                                                                transferStatus.MonitorSerialNumber ==
                                                                monitorSerialNumber &&
-                                                               (int)transferStatus.TransferType ==
-                                                               (int)transferType);
+                                                               transferStatus.TransferType ==
+                                                               transferType);
             if (transferStatuses.Any())
             {
                 list.AddRange(transferStatuses);
@@ -131,7 +131,7 @@ namespace IXVEVO.Displays.DbLayer.Service
                                                               (transferStatus, serial) =>
                                                                   new { transferStatus, serial })
                                        .Where(h =>
-                                                  (int)h.transferStatus.TransferType == (int)transferType)
+                                                  h.transferStatus.TransferType == transferType)
                                        .Select(h => h.transferStatus);
                 if (transferStatuses.Any())
                 {
@@ -154,8 +154,8 @@ namespace IXVEVO.Displays.DbLayer.Service
                                    .TransferStatuses.Where(transferStatus =>
                                                                transferStatus.MonitorSerialNumber ==
                                                                monitorSerialNumber &&
-                                                               (int)transferStatus.TransferType ==
-                                                               (int)transferType &&
+                                                               transferStatus.TransferType ==
+                                                               transferType &&
                                                                transferStatus.TransferTypeId != null &&
                                                                transferStatus.TransferTypeId == transferTypeId);
             if (transferStatuses.Any())
@@ -175,8 +175,8 @@ namespace IXVEVO.Displays.DbLayer.Service
             var transferStatuses = context.TransferStatuses.Where(transferStatus =>
                                                                       transferStatus.HostName ==
                                                                       hostName &&
-                                                                      (int)transferStatus.TransferType ==
-                                                                      (int)transferType);
+                                                                      transferStatus.TransferType ==
+                                                                      transferType);
             if (transferStatuses.Any())
             {
                 list.AddRange(transferStatuses);
@@ -197,8 +197,8 @@ namespace IXVEVO.Displays.DbLayer.Service
             var transferStatuses = context
                                    .TransferStatuses.Where(transferStatus =>
                                                                transferStatus.HostName ==
-                                                               hostName && (int)transferStatus.TransferType ==
-                                                               (int)transferType &&
+                                                               hostName && transferStatus.TransferType ==
+                                                               transferType &&
                                                                transferStatus.TransferTypeId != null &&
                                                                transferStatus.TransferTypeId == transferTypeId);
             if (transferStatuses.Any())
