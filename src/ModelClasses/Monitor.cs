@@ -136,9 +136,9 @@ namespace IXVEVO.Displays.DbLayer.ModelClasses
         public string ScreenSize { get; set; }
 
         /// <summary>
-        /// Defaults to 1, so a monitor created without a DTO value counts as valid.
+        /// Defaults to IsValidValue.Valid, so a monitor created without a DTO value counts as valid.
         /// </summary>
-        public int IsValid { get; set; } = 1;
+        public int IsValid { get; set; } = (int)Enum.IsValidValue.Valid;
 
         public string LastActiveUserName { get; set; }
 

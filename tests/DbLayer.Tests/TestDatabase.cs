@@ -4,6 +4,7 @@ using System.Linq;
 using System.Threading;
 using IXVEVO.Displays.CommandEngine.DTO;
 using IXVEVO.Displays.DbLayer.Service;
+using IXVEVO.Displays.Enum;
 using Xunit;
 
 // The connection string is static, so the tests run one after another.
@@ -58,7 +59,7 @@ namespace IXVEVO.Displays.DbLayer.Tests
             {
                 SerialNumber = serialNumber,
                 Manufacture = manufacture,
-                IsValid = 1,
+                IsValid = (int)IsValidValue.Valid,
                 HostPc = new HostPcDto { MachineName = machineName, HostIp = "ip-" + machineName },
                 Location = new LocationDto { LocationName = "Location " + modelName },
                 Model = new ModelDto { ModelName = modelName },
