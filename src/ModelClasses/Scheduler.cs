@@ -65,8 +65,7 @@ namespace IXVEVO.Displays.DbLayer.ModelClasses
         public Enum.OccursType OccursType { get; set; }
 
         /// <summary>
-        /// Monitor.GetDtoInstance needs the monitor's HostPc, Location, Firmware and Model loaded,
-        /// or this throws.
+        /// A null Monitor maps to a null DTO.Monitor.
         /// </summary>
         public SchedulerDto GetDtoInstance()
         {
