@@ -31,10 +31,10 @@ namespace IXVEVO.Displays.DbLayer.Service
         public UserAdGroup GetById(long id)
         {
             UserAdGroup findUserAdGroup = null;
-            var users = context.UserAdGroups.Where(x => x.UserAdGroupId == id);
-            if (users.Any())
+            var userAdGroups = context.UserAdGroups.Where(x => x.UserAdGroupId == id);
+            if (userAdGroups.Any())
             {
-                findUserAdGroup = users.First();
+                findUserAdGroup = userAdGroups.First();
             }
 
             return findUserAdGroup;
@@ -58,10 +58,10 @@ namespace IXVEVO.Displays.DbLayer.Service
         public UserAdGroup GetByUserAndGroup(long userId, long adGroupId)
         {
             UserAdGroup findUserAdGroup = null;
-            var users = context.UserAdGroups.Where(x => x.UserId == userId && x.AdGroupId == adGroupId);
-            if (users.Any())
+            var userAdGroups = context.UserAdGroups.Where(x => x.UserId == userId && x.AdGroupId == adGroupId);
+            if (userAdGroups.Any())
             {
-                findUserAdGroup = users.First();
+                findUserAdGroup = userAdGroups.First();
             }
 
             return findUserAdGroup;
